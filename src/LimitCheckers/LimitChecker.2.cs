@@ -29,6 +29,53 @@ namespace Agilent.TMFramework.ComponentModel.LimitCheckers
 	}
     
 	/// <summary>
+	/// The outcome of a limit check. Undetermined is the default value, from which the array
+	/// checks start.
+	/// </summary>
+	public enum Outcome
+	{
+		/// <summary>
+		/// No check has set the outcome yet.
+		/// </summary>
+		Undetermined,
+
+		///<summary>
+		/// The result met the limits.
+		/// </summary>
+		Pass,
+
+		///<summary>
+		/// The result did not meet the limits.
+		/// </summary>
+		Fail,
+
+		///<summary>
+		/// The result was published without a check.
+		/// </summary>
+		Conditional,
+
+		///<summary>
+		/// The result was published only, so there is no outcome.
+		/// </summary>
+		Empty,
+
+		///<summary>
+		/// The check ended in an error.
+		/// </summary>
+		Error,
+
+		///<summary>
+		/// The check was aborted.
+		/// </summary>
+		Abort,
+
+		///<summary>
+		/// The outcome cannot be known.
+		/// </summary>
+		Unknown,
+	}
+
+	/// <summary>
 	/// The order of the members sets their numeric values, which persisted settings and the
 	/// DefaultValue attributes may depend on; append rather than reorder.
 	/// </summary>

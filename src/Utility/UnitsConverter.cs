@@ -41,12 +41,12 @@ namespace Agilent.TMFramework.ComponentModel.Utility
 			for (int i = 0; i < Results.Units.Count() * 2; i+=2)
 			{
 				// get Abbreviated name
-				units[i] = Results.Units.GetAbbreviated(i);
+				units[i] = Results.Units.GetAbbreviated(i / 2);
 				// Set in nameValue collection
 				m_sortedStandardUnits[units[i]] = units[i];
 
 				// get full name
-				units[i+1] = Results.Units.GetFullName(i);
+				units[i+1] = Results.Units.GetFullName(i / 2);
 				//set in nameValue collection
 				m_sortedStandardUnits[units[i+1]] = units[i+1];
 			}
@@ -96,6 +96,52 @@ namespace Agilent.TMFramework.ComponentModel.Utility
 		}
 
 		/// <summary>
+		/// Parses units into an SI prefix, given by its symbol or its name, and a units suffix.
+		/// Each prefix is tried before no prefix (Unit); returns false, with Unit and null, when
+		/// nothing fits.
+		/// </summary>
+		/// <param name="unitsRequired">Whether a prefix alone, without units, is refused</param>
+		/// <param name="standardUnits">Whether the units must be standard units</param>
+		public bool ParseUnits(IServiceProvider context, string units, out SiPrefix scale, out string baseUnits, bool unitsRequired, bool standardUnits)
+		{
+			if (m_standardValues == null)
+			{
+				InitializeStandardValues();
+			}
+
+			for (int loop = 1; units != null && loop <= m_siPrefixes.Length; loop++)
+			{
+				// Unit, at index 0, comes last and has no symbol or name to strip
+				int i = loop % m_siPrefixes.Length;
+				foreach (string prefix in new string[] { m_siSymbols[i], (i == 0) ? String.Empty : m_siPrefixes[i] })
+				{
+					if (!units.StartsWith(prefix, StringComparison.Ordinal))
+					{
+						continue;
+					}
+					string suffix = GetSuffix(units.Substring(prefix.Length), standardUnits ? m_sortedStandardUnits : null);
+					if (suffix != null || (!unitsRequired && units.Length == prefix.Length))
+					{
+						scale = (SiPrefix)Enum.Parse(typeof(SiPrefix), m_siPrefixes[i]);
+						baseUnits = (suffix == null) ? String.Empty : suffix;
+						for (int unit = 0; unit < Results.Units.Count(); unit++)
+						{
+							if (String.Compare(suffix, Results.Units.GetAbbreviated(unit), true) == 0 || String.Compare(suffix, Results.Units.GetFullName(unit), true) == 0)
+							{
+								baseUnits = Results.Units.GetFullName(unit);
+							}
+						}
+						return true;
+					}
+				}
+			}
+
+			scale = SiPrefix.Unit;
+			baseUnits = null;
+			return false;
+		}
+
+		/// <summary>
 		/// Attempts to find TSR-scanned suffix.
 		/// </summary>
 		private string GetSuffix(string suffix, NameValueCollection suffixes)
@@ -130,6 +176,7 @@ namespace Agilent.TMFramework.ComponentModel.Utility
 		#region Fields
 		private static StandardValuesCollection m_standardValues;
 		private static string[] m_siPrefixes = Enum.GetNames(typeof(SiPrefix));
+		private static string[] m_siSymbols = { String.Empty, "p", "n", "u", "m", "k", "M", "G" };
 		private static NameValueCollection m_sortedStandardUnits = new NameValueCollection();
 		#endregion
 	}

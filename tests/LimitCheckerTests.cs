@@ -1,0 +1,152 @@
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+
+using Agilent.TMFramework.ComponentModel.LimitCheckers;
+using Agilent.TMFramework.Configuration;
+using Agilent.TMFramework.ResultsManagement;
+using Xunit;
+
+// Results and the publishing level are static, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Agilent.TMFramework.ComponentModel.Tests
+{
+	public class LimitCheckerTests
+	{
+		/// <summary>
+		/// Runs the action and returns the records it published to standard output.
+		/// </summary>
+		internal static string[] Published(Action action)
+		{
+			TextWriter original = Console.Out;
+			StringWriter writer = new StringWriter();
+			Console.SetOut(writer);
+			try
+			{
+				action();
+			}
+			finally
+			{
+				Console.SetOut(original);
+			}
+			return writer.ToString().Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries);
+		}
+
+		private static SingleSidedLimitChecker LessThan(object limit)
+		{
+			SingleSidedLimitChecker checker = new SingleSidedLimitChecker(new Container());
+			checker.ReportingName = "Current";
+			checker.Limit = limit;
+			checker.ComparisonType = SingleSidedComparisonType.LessThan;
+			return checker;
+		}
+
+		[Fact]
+		public void SingleSidedScalarCheckPassesAndFails()
+		{
+			SingleSidedLimitChecker checker = LessThan(2.0);
+
+			string record = Published(() => checker.Check(1.5)).Single();
+			Assert.Equal(Outcome.Pass, checker.Outcome);
+			Assert.Equal("Measurement Name=Current Value=1.5 Prefix=Unit Units= SignificantDigits=0 Limit=2 Comparison=LessThan Judgment=Good Location=", record);
+
+			record = Published(() => checker.Check(2.5)).Single();
+			Assert.Equal(Outcome.Fail, checker.Outcome);
+			Assert.EndsWith("Limit=2 Comparison=LessThan Judgment=Error Location=", record);
+		}
+
+		[Fact]
+		public void TwoSidedScalarCheckPassesAndFailsWithUnits()
+		{
+			TwoSidedLimitChecker checker = new TwoSidedLimitChecker();
+			checker.LowerLimit = 4.75;
+			checker.UpperLimit = 5.25;
+			checker.ComparisonType = TwoSidedComparisonType.MinMaxInclusive;
+			FloatDecorations decorations = new FloatDecorations();
+			decorations.Units = "V";
+			checker.Decorations = decorations;
+
+			checker.MeasuredValue = 5.0;
+			string record = Published(() => checker.Check()).Single();
+			Assert.Equal(Outcome.Pass, checker.Outcome);
+			Assert.Contains("Value=5 Prefix=Unit Units=V SignificantDigits=0 LowerLimit=4.75 UpperLimit=5.25 Comparison=MinMaxInclusive Judgment=Good", record);
+
+			record = Published(() => checker.Check(5.5)).Single();
+			Assert.Equal(Outcome.Fail, checker.Outcome);
+			Assert.Contains("Judgment=Error", record);
+		}
+
+		[Fact]
+		public void PublishOnlyGivesEmptyAndARecordWithoutLimits()
+		{
+			// a fresh two-sided checker publishes only
+			TwoSidedLimitChecker checker = new TwoSidedLimitChecker();
+
+			string record = Published(() => checker.Check(3.0)).Single();
+
+			Assert.Equal(Outcome.Empty, checker.Outcome);
+			Assert.Equal("Measurement Name= Value=3 Prefix=Unit Units= SignificantDigits=0 Location=", record);
+		}
+
+		[Fact]
+		public void InvalidStateThrowsWithItsMessage()
+		{
+			SingleSidedLimitChecker checker = LessThan(2.0);
+			checker.MeasuredValue = null;
+			Assert.Equal("MeasuredValue", Assert.Throws<ArgumentNullException>(() => checker.Check()).ParamName);
+
+			InvalidOperationException notConvertible = Assert.Throws<InvalidOperationException>(() => checker.Check("abc"));
+			Assert.Equal("The value does not convert to the expected type System.Double.", notConvertible.Message);
+
+			checker.Limit = new double[] { 2.0, 2.0 };
+			ArgumentException sizes = Assert.Throws<ArgumentException>(() => checker.Check(new double[] { 1.0, 1.0, 1.0 }));
+			Assert.Equal("The sizes of MeasuredValue and Limit do not match.", sizes.Message);
+		}
+
+		[Fact]
+		public void PublishingLevelNoneSetsTheOutcomeWithoutARecord()
+		{
+			ResultsLevelPolicySwitch level = new ResultsLevelPolicySwitch("Sequencing", "Publishing Level");
+			SingleSidedLimitChecker checker = LessThan(2.0);
+			level.Level = ResultsLevel.None;
+			try
+			{
+				Assert.Empty(Published(() => checker.Check(1.0)));
+				Assert.Equal(Outcome.Pass, checker.Outcome);
+			}
+			finally
+			{
+				level.Level = ResultsLevel.All;
+			}
+		}
+
+		[Fact]
+		public void StringCheckComparesEqualAndClears()
+		{
+			SingleSidedLimitChecker checker = new SingleSidedLimitChecker();
+			checker.CompareTypeId = "System.String";
+			checker.Limit = "OK";
+
+			string record = Published(() => checker.Check("OK")).Single();
+			Assert.Equal(Outcome.Pass, checker.Outcome);
+			Assert.Contains("Value=OK Format=CRLF Limit=OK Comparison=Equal Judgment=Good", record);
+
+			checker.ClearOutcome();
+			Assert.Equal(Outcome.Undetermined, checker.Outcome);
+		}
+
+		[Fact]
+		public void OutcomesMapToJudgments()
+		{
+			Assert.Equal(ResultsJudgment.Good, LimitChecker.GetResultsJudgment(Outcome.Pass));
+			Assert.Equal(ResultsJudgment.Good, LimitChecker.GetResultsJudgment(Outcome.Conditional));
+			Assert.Equal(ResultsJudgment.Error, LimitChecker.GetResultsJudgment(Outcome.Fail));
+			Assert.Equal(ResultsJudgment.Error, LimitChecker.GetResultsJudgment(Outcome.Abort));
+			Assert.Equal(ResultsJudgment.Undefined, LimitChecker.GetResultsJudgment(Outcome.Error));
+			Assert.Equal(ResultsJudgment.Undefined, LimitChecker.GetResultsJudgment(Outcome.Undetermined));
+			Assert.Equal(ResultsJudgment.Undefined, LimitChecker.GetResultsJudgment(Outcome.Empty));
+		}
+	}
+}
