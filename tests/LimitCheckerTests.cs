@@ -78,6 +78,23 @@ namespace Agilent.TMFramework.ComponentModel.Tests
 			Assert.Contains("Judgment=Error", record);
 		}
 
+		[Theory]
+		[InlineData(TwoSidedComparisonType.OutsideMinMaxExclusive, Outcome.Fail, Outcome.Fail)]
+		[InlineData(TwoSidedComparisonType.OutsideMinExclusiveMaxInclusive, Outcome.Fail, Outcome.Pass)]
+		[InlineData(TwoSidedComparisonType.OutsideMinInclusiveMaxExclusive, Outcome.Pass, Outcome.Fail)]
+		public void OutsideComparisonsPassOnlyOutsideTheLimits(TwoSidedComparisonType comparison, Outcome atLower, Outcome atUpper)
+		{
+			TwoSidedLimitChecker checker = new TwoSidedLimitChecker();
+			checker.LowerLimit = 4.75;
+			checker.UpperLimit = 5.25;
+			checker.ComparisonType = comparison;
+
+			Outcome[] outcomes = new double[] { 5.0, 4.0, 6.0, 4.75, 5.25 }
+				.Select(value => { Published(() => checker.Check(value)); return checker.Outcome; }).ToArray();
+
+			Assert.Equal(new[] { Outcome.Fail, Outcome.Pass, Outcome.Pass, atLower, atUpper }, outcomes);
+		}
+
 		[Fact]
 		public void PublishOnlyGivesEmptyAndARecordWithoutLimits()
 		{

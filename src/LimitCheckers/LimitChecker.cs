@@ -773,10 +773,10 @@ namespace Agilent.TMFramework.ComponentModel.LimitCheckers
 						IComparable min = minObject as IComparable;
 						IComparable max = maxObject as IComparable;
 						IComparable measure = measuredValue as IComparable;
-						// "Outside" is expressed as min < measure or max > measure. Each side is
+						// "Outside" is expressed as min > measure or max < measure. Each side is
 						// evaluated with the limit as the left operand, so the measurement is
 						// converted to the limit's type.
-						if (IsLessThan(min, measure) || IsGreaterThan(max, measure))
+						if (IsGreaterThan(min, measure) || IsLessThan(max, measure))
 						{
 							return Outcome.Pass;
 						}
@@ -790,7 +790,7 @@ namespace Agilent.TMFramework.ComponentModel.LimitCheckers
 						IComparable min = minObject as IComparable;
 						IComparable max = maxObject as IComparable;
 						IComparable measure = measuredValue as IComparable;
-						if (IsLessThan(min, measure) || IsGreaterThanOrEqualTo(max, measure))
+						if (IsGreaterThan(min, measure) || IsLessThanOrEqualTo(max, measure))
 						{
 							return Outcome.Pass;
 						}
@@ -804,7 +804,7 @@ namespace Agilent.TMFramework.ComponentModel.LimitCheckers
 						IComparable min = minObject as IComparable;
 						IComparable max = maxObject as IComparable;
 						IComparable measure = measuredValue as IComparable;
-						if (IsLessThanOrEqualTo(min, measure) || IsGreaterThan(max, measure))
+						if (IsGreaterThanOrEqualTo(min, measure) || IsLessThan(max, measure))
 						{
 							return Outcome.Pass;
 						}
