@@ -108,6 +108,47 @@ namespace Agilent.TMFramework.ComponentModel.Tests
 		}
 
 		[Fact]
+		public void ArrayCheckFailsOnAnyElementWithOneRecordEach()
+		{
+			SingleSidedLimitChecker checker = LessThan(new double[] { 2.0, 2.0, 2.0 });
+
+			string[] records = Published(() => checker.Check(new double[] { 3.0, 1.0, 1.0 }));
+
+			Assert.Equal(Outcome.Fail, checker.Outcome);
+			Assert.Equal(3, records.Length);
+			Assert.EndsWith("Judgment=Error Location= Index=0", records[0]);
+			Assert.EndsWith("Judgment=Good Location= Index=2", records[2]);
+		}
+
+		[Fact]
+		public void OneElementLimitAppliesToEveryElement()
+		{
+			SingleSidedLimitChecker checker = LessThan(new double[] { 2.0 });
+
+			string[] records = Published(() => checker.Check(new double[] { 3.0, 1.0, 1.0 }));
+
+			Assert.Equal(Outcome.Fail, checker.Outcome);
+			Assert.Equal(3, records.Length);
+			Assert.All(records, record => Assert.Contains(" Limit=2 ", record));
+		}
+
+		[Fact]
+		public void TwoDimensionalMeasurementIsCheckedElementByElement()
+		{
+			TwoSidedLimitChecker checker = new TwoSidedLimitChecker();
+			checker.LowerLimit = new double[] { 4.75 };
+			checker.UpperLimit = new double[] { 5.25 };
+			checker.ComparisonType = TwoSidedComparisonType.MinMaxInclusive;
+
+			string[] records = Published(() => checker.Check(new double[,] { { 6.0, 5.0 }, { 5.0, 5.0 } }));
+
+			Assert.Equal(Outcome.Fail, checker.Outcome);
+			Assert.Equal(4, records.Length);
+			Assert.Contains("Value=6 Prefix=Unit Units= SignificantDigits=0 LowerLimit=4.75 UpperLimit=5.25 Comparison=MinMaxInclusive Judgment=Error Location= Index=0", records[0]);
+			Assert.EndsWith("Judgment=Good Location= Index=3", records[3]);
+		}
+
+		[Fact]
 		public void InvalidStateThrowsWithItsMessage()
 		{
 			SingleSidedLimitChecker checker = LessThan(2.0);

@@ -668,7 +668,8 @@ namespace Agilent.TMFramework.ComponentModel.LimitCheckers
 					{
 						throw new ArgumentException(SR.GetString("ExpectedArrayType", m_compareType.FullName), "Result");
 					}
-					if (ConvertObject(m_compareType, ((Array)measuredValue).GetValue(0)) == null)
+					// the first element, at index zero in every dimension
+					if (ConvertObject(m_compareType, ((Array)measuredValue).GetValue(new long[((Array)measuredValue).Rank])) == null)
 					{
 						throw new ArgumentException(SR.GetString("ExpectedArrayType", m_compareType.FullName), "Result");
 					}

@@ -159,12 +159,14 @@ namespace Agilent.TMFramework.ComponentModel.LimitCheckers
 					enumerator = ((Array)m_limit).GetEnumerator();
 
 					int i = 0;
-					// The limit enumerator advances once per measured element, so a limit array
-					// shorter than the measured array leaves Current unusable partway through; the
-					// pairing relies on equal lengths.
+					// The limit enumerator advances once per measured element, except that a
+					// one-element limit stays on its element for every measured element.
 					foreach (object measuredValue in (Array)m_measuredValue) 
 					{
-						enumerator.MoveNext();
+						if (i == 0 || ((Array)m_limit).Length != 1)
+						{
+							enumerator.MoveNext();
+						}
 						object limit = enumerator.Current;
 
 						// specification value
@@ -298,7 +300,7 @@ namespace Agilent.TMFramework.ComponentModel.LimitCheckers
 		private void EvaluateMultipleComparisons()
 		{
 			// The fold starts from the default Outcome; once any element gives Unknown the result
-			// stays Unknown, and otherwise the last element's outcome wins.
+			// stays Unknown, and otherwise once any element fails the result stays Fail.
 			Outcome tempOutcome = default(Outcome);
 			// With an empty measured array the loop never runs and the default Outcome is set.
 			Outcome outcome = default(Outcome);
@@ -319,10 +321,10 @@ namespace Agilent.TMFramework.ComponentModel.LimitCheckers
 
 					tempOutcome = DoSingleValueComparison(m_comparisonType, measuredValue, limit);
 
-					// neither the tempResult or result is Unknown
+					// neither the tempResult or result is Unknown; a failed element stays failed
 					if (tempOutcome != Outcome.Unknown && outcome != Outcome.Unknown)
 					{
-						outcome = tempOutcome;
+						outcome = (outcome == Outcome.Fail) ? Outcome.Fail : tempOutcome;
 					}
 					else
 					{
@@ -343,7 +345,7 @@ namespace Agilent.TMFramework.ComponentModel.LimitCheckers
 		// while not executing the logic of CheckMethod
 		protected void EvaluateSingleComparison(object compareValue)
 		{
-			// Same fold as the array case: Unknown is sticky, otherwise the last compared element
+			// Same fold as the array case: Unknown is sticky, otherwise any failed element
 			// decides.
 			Outcome tempResult = default(Outcome);
 			Outcome result = default(Outcome);
@@ -359,10 +361,10 @@ namespace Agilent.TMFramework.ComponentModel.LimitCheckers
 				{
 					tempResult = DoSingleValueComparison(m_comparisonType, measuredValue, compareValue);
 						
-					// neither the tempResult or result is Unknown
+					// neither the tempResult or result is Unknown; a failed element stays failed
 					if (tempResult != Outcome.Unknown && result != Outcome.Unknown)
 					{
-						result = tempResult;
+						result = (result == Outcome.Fail) ? Outcome.Fail : tempResult;
 					}
 					else
 					{

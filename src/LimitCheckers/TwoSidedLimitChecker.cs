@@ -172,12 +172,15 @@ namespace Agilent.TMFramework.ComponentModel.LimitCheckers
 					enumUpperLimit = ((Array)m_upperLimit).GetEnumerator();
 
 					int i = 0;
-					// Both limit enumerators advance in step with the measured array, so all three
-					// arrays must have the same number of elements.
+					// Both limit enumerators advance in step with the measured array, except that
+					// one-element limits stay on their element for every measured element.
 					foreach (object measuredValue in (Array)m_measuredValue) 
 					{
-						enumLowerLimit.MoveNext();
-						enumUpperLimit.MoveNext();
+						if (i == 0 || ((Array)m_lowerLimit).Length != 1)
+						{
+							enumLowerLimit.MoveNext();
+							enumUpperLimit.MoveNext();
+						}
 
 						object lowerLimit = enumLowerLimit.Current;
 						object upperLimit = enumUpperLimit.Current;
@@ -365,8 +368,8 @@ namespace Agilent.TMFramework.ComponentModel.LimitCheckers
 			int length = ((Array)m_measuredValue).Length;
 
 			Outcome tempOutcome = default(Outcome);
-			// The fold starts from the default Outcome; Unknown is sticky, otherwise the last
-			// element's outcome is kept, and an empty measured array leaves the default.
+			// The fold starts from the default Outcome; Unknown is sticky, otherwise a Fail is
+			// kept, and an empty measured array leaves the default.
 			Outcome outcome = default(Outcome);
 
 			// check for a PublishOnly
@@ -389,10 +392,10 @@ namespace Agilent.TMFramework.ComponentModel.LimitCheckers
 
 					tempOutcome = DoMinMaxComparison(m_comparisonType, measuredValue, lowerLimit, upperLimit);
 
-					// neither the tempResult or result is Unknown
+					// neither the tempResult or result is Unknown; a failed element stays failed
 					if (tempOutcome != Outcome.Unknown && outcome != Outcome.Unknown)
 					{
-						outcome = tempOutcome;
+						outcome = (outcome == Outcome.Fail) ? Outcome.Fail : tempOutcome;
 					}
 					else
 					{
@@ -411,7 +414,7 @@ namespace Agilent.TMFramework.ComponentModel.LimitCheckers
 		protected void EvaluateSingleComparison(object min, object max)
 		{
 			// Every measured element is compared with the same min and max pair, with Unknown kept
-			// once it appears.
+			// once it appears, and otherwise Fail kept once it appears.
 			Outcome tempResult = default(Outcome);
 			Outcome result = default(Outcome);
 
@@ -426,10 +429,10 @@ namespace Agilent.TMFramework.ComponentModel.LimitCheckers
 				{
 					tempResult = DoMinMaxComparison(m_comparisonType, measuredValue, min, max);
 						
-					// neither the tempResult or result is Unknown
+					// neither the tempResult or result is Unknown; a failed element stays failed
 					if (result != Outcome.Unknown && tempResult != Outcome.Unknown)
 					{
-						result = tempResult;
+						result = (result == Outcome.Fail) ? Outcome.Fail : tempResult;
 					}
 					else
 					{
