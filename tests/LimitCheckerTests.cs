@@ -58,6 +58,20 @@ namespace Agilent.TMFramework.ComponentModel.Tests
 		}
 
 		[Fact]
+		public void SingleSidedLimitOfAnotherTypeIsConverted()
+		{
+			SingleSidedLimitChecker checker = LessThan(5);
+
+			string record = Published(() => checker.Check(4.9)).Single();
+
+			Assert.Equal(Outcome.Pass, checker.Outcome);
+			Assert.Contains(" Limit=5 Comparison=LessThan Judgment=Good ", record);
+
+			checker.MeasuredValue = "abc";
+			Assert.Equal("MeasuredValue", Assert.Throws<ArgumentException>(() => checker.Check()).ParamName);
+		}
+
+		[Fact]
 		public void TwoSidedScalarCheckPassesAndFailsWithUnits()
 		{
 			TwoSidedLimitChecker checker = new TwoSidedLimitChecker();

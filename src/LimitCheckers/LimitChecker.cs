@@ -428,8 +428,8 @@ namespace Agilent.TMFramework.ComponentModel.LimitCheckers
 
 		/// <summary>
 		/// Unlike the two-sided version, only exact Int64 and Double take the typed paths. Int32 or
-		/// Single fall through to the generic record. The limit is unboxed directly, so its boxed
-		/// type must match exactly, or the cast throws.
+		/// Single fall through to the generic record. The limit is converted to the measured
+		/// value's type, as the two-sided record converts its limits.
 		/// </summary>
 		protected void AddScalarMeasurementSingleSidedCheckRecord(string name, string location, object limit, object measuredValue, Agilent.TMFramework.ComponentModel.LimitCheckers.SingleSidedComparisonType comparison, Outcome outcome)
 		{
@@ -462,7 +462,7 @@ namespace Agilent.TMFramework.ComponentModel.LimitCheckers
 				if (comparison != SingleSidedComparisonType.PublishOnly)
 				{
 					Results.AddLimitsCheck(
-						(Int64)limit,
+						(Int64)Convert.ChangeType(limit, typeof(Int64)),
 						GetResultsThresholdComparisonFromSingleSidedComparison(comparison),
 						GetResultsJudgment(outcome));
 				}
@@ -481,7 +481,7 @@ namespace Agilent.TMFramework.ComponentModel.LimitCheckers
 				if (comparison != SingleSidedComparisonType.PublishOnly)
 				{
 					Results.AddLimitsCheck(
-						(Double)limit,
+						(Double)Convert.ChangeType(limit, typeof(Double)),
 						GetResultsThresholdComparisonFromSingleSidedComparison(comparison),
 						GetResultsJudgment(outcome));
 				}

@@ -280,7 +280,7 @@ namespace Agilent.TMFramework.ComponentModel.LimitCheckers
 				if(ConvertObject(CompareType, m_measuredValue) == null) 
 				{
 					throw new ArgumentException(
-						SR.GetString(SR.ExpectedArrayType, this.CompareType.FullName), "Limit"
+						SR.GetString(SR.ExpectedArrayType, this.CompareType.FullName), "MeasuredValue"
 						);
 				}
 
