@@ -43,6 +43,15 @@ namespace Agilent.TMFramework.ComponentModel.Tests
 			return checker;
 		}
 
+		private static TwoSidedLimitChecker Between(object lower, object upper, TwoSidedComparisonType comparison)
+		{
+			TwoSidedLimitChecker checker = new TwoSidedLimitChecker();
+			checker.LowerLimit = lower;
+			checker.UpperLimit = upper;
+			checker.ComparisonType = comparison;
+			return checker;
+		}
+
 		[Fact]
 		public void SingleSidedScalarCheckPassesAndFails()
 		{
@@ -74,10 +83,7 @@ namespace Agilent.TMFramework.ComponentModel.Tests
 		[Fact]
 		public void TwoSidedScalarCheckPassesAndFailsWithUnits()
 		{
-			TwoSidedLimitChecker checker = new TwoSidedLimitChecker();
-			checker.LowerLimit = 4.75;
-			checker.UpperLimit = 5.25;
-			checker.ComparisonType = TwoSidedComparisonType.MinMaxInclusive;
+			TwoSidedLimitChecker checker = Between(4.75, 5.25, TwoSidedComparisonType.MinMaxInclusive);
 			FloatDecorations decorations = new FloatDecorations();
 			decorations.Units = "V";
 			checker.Decorations = decorations;
@@ -98,10 +104,7 @@ namespace Agilent.TMFramework.ComponentModel.Tests
 		[InlineData(TwoSidedComparisonType.OutsideMinInclusiveMaxExclusive, Outcome.Pass, Outcome.Fail)]
 		public void OutsideComparisonsPassOnlyOutsideTheLimits(TwoSidedComparisonType comparison, Outcome atLower, Outcome atUpper)
 		{
-			TwoSidedLimitChecker checker = new TwoSidedLimitChecker();
-			checker.LowerLimit = 4.75;
-			checker.UpperLimit = 5.25;
-			checker.ComparisonType = comparison;
+			TwoSidedLimitChecker checker = Between(4.75, 5.25, comparison);
 
 			Outcome[] outcomes = new double[] { 5.0, 4.0, 6.0, 4.75, 5.25 }
 				.Select(value => { Published(() => checker.Check(value)); return checker.Outcome; }).ToArray();
@@ -149,10 +152,7 @@ namespace Agilent.TMFramework.ComponentModel.Tests
 		[Fact]
 		public void TwoDimensionalMeasurementIsCheckedElementByElement()
 		{
-			TwoSidedLimitChecker checker = new TwoSidedLimitChecker();
-			checker.LowerLimit = new double[] { 4.75 };
-			checker.UpperLimit = new double[] { 5.25 };
-			checker.ComparisonType = TwoSidedComparisonType.MinMaxInclusive;
+			TwoSidedLimitChecker checker = Between(new double[] { 4.75 }, new double[] { 5.25 }, TwoSidedComparisonType.MinMaxInclusive);
 
 			string[] records = Published(() => checker.Check(new double[,] { { 6.0, 5.0 }, { 5.0, 5.0 } }));
 
