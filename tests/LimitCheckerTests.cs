@@ -115,9 +115,14 @@ namespace Agilent.TMFramework.ComponentModel.Tests
 		[Fact]
 		public void PublishOnlyGivesEmptyAndARecordWithoutLimits()
 		{
-			// a fresh two-sided checker publishes only
+			// a fresh two-sided checker compares MinMaxInclusive, the default ComparisonType declares
 			TwoSidedLimitChecker checker = new TwoSidedLimitChecker();
+			checker.LowerLimit = 4.75;
+			checker.UpperLimit = 5.25;
+			Published(() => checker.Check(3.0));
+			Assert.Equal(Outcome.Fail, checker.Outcome);
 
+			checker.ComparisonType = TwoSidedComparisonType.PublishOnly;
 			string record = Published(() => checker.Check(3.0)).Single();
 
 			Assert.Equal(Outcome.Empty, checker.Outcome);
@@ -160,6 +165,12 @@ namespace Agilent.TMFramework.ComponentModel.Tests
 			Assert.Equal(4, records.Length);
 			Assert.Contains("Value=6 Prefix=Unit Units= SignificantDigits=0 LowerLimit=4.75 UpperLimit=5.25 Comparison=MinMaxInclusive Judgment=Error Location= Index=0", records[0]);
 			Assert.EndsWith("Judgment=Good Location= Index=3", records[3]);
+
+			// one limit pair per element: an early failure stays failed
+			checker.LowerLimit = new double[] { 4.75, 4.75 };
+			checker.UpperLimit = new double[] { 5.25, 5.25 };
+			Published(() => checker.Check(new double[] { 6.0, 5.0 }));
+			Assert.Equal(Outcome.Fail, checker.Outcome);
 		}
 
 		[Fact]

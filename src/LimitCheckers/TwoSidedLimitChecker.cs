@@ -454,11 +454,11 @@ namespace Agilent.TMFramework.ComponentModel.LimitCheckers
 			// may throw exceptions when state is invalid
 			CompareType = typeof(double);
 			// The limits and measured value start out null and the comparison type starts as
-			// PublishOnly, so a fresh checker publishes without needing limits.
+			// MinMaxInclusive, the default that ComparisonType declares.
 			LowerLimit = null;
 			UpperLimit = null;
 			MeasuredValue = null;
-			m_comparisonType = TwoSidedComparisonType.PublishOnly;
+			m_comparisonType = TwoSidedComparisonType.MinMaxInclusive;
 
 			base.InitializeProperties();
 		}		
