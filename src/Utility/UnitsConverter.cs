@@ -59,15 +59,15 @@ namespace Agilent.TMFramework.ComponentModel.Utility
 			return true;
 		}
 
-		public override bool CanConvertFrom(ITypeDescriptorContext context, Type destinationType)
+		public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
 		{
 			// currently supports users supplying strings that individually contain suffixes only
-			if (destinationType == typeof(string))
+			if (sourceType == typeof(string))
 			{
 				return true;
 			}
 
-			return base.CanConvertFrom(context, destinationType);
+			return base.CanConvertFrom(context, sourceType);
 		}
 
 		public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
