@@ -122,12 +122,12 @@ namespace Agilent.TMFramework.ComponentModel.LimitCheckers
 			{
 				if (compareValues.Length != 1 && compareValues.Length != (m_measuredValue as Array).Length)
 				{
-					throw new ArgumentException(SR.GetString("InvalidArraySize", "MeasuredValue", "Limit"));
+					throw new ArgumentException(SR.GetString(SR.InvalidArraySize, "MeasuredValue", "Limit"));
 				}
 			}
 			else if (compareValues.Rank != (m_measuredValue as Array).Rank || (compareValues.Length != (m_measuredValue as Array).Length && compareValues.Length != 1))
 			{
-				throw new ArgumentException(SR.GetString("InvalidArraySize", "MeasuredValue", "Limit"));
+				throw new ArgumentException(SR.GetString(SR.InvalidArraySize, "MeasuredValue", "Limit"));
 			}
 		}
 		/// <summary>
@@ -148,7 +148,7 @@ namespace Agilent.TMFramework.ComponentModel.LimitCheckers
 			object value = array.GetValue(currentIndex);
 			if (value == null || null == ConvertObject(compareType, value))
 			{
-				throw new ArgumentException(SR.GetString("ExpectedArrayType", compareType.FullName), arrayName);
+				throw new ArgumentException(SR.GetString(SR.ExpectedArrayType, compareType.FullName), arrayName);
 			}
 		}
 
@@ -422,7 +422,7 @@ namespace Agilent.TMFramework.ComponentModel.LimitCheckers
 				case TwoSidedComparisonType.OutsideMinInclusiveMaxExclusive:	return ResultsComparison.OutsideMinInclusiveMaxExclusive;
 				case TwoSidedComparisonType.OutsideMinMaxExclusive:	return ResultsComparison.OutsideMinMaxExclusive;
 				default:
-					throw new ArgumentException(SR.GetString("ComparisonResultsMapError", comparison.ToString()));
+					throw new ArgumentException(SR.GetString(SR.ComparisonResultsMapError, comparison.ToString()));
 			}
 		}
 
@@ -526,7 +526,7 @@ namespace Agilent.TMFramework.ComponentModel.LimitCheckers
 				case SingleSidedComparisonType.LessThan: return ResultsThresholdComparison.LessThan;
 				case SingleSidedComparisonType.LessThanOrEqual: return ResultsThresholdComparison.LessThanOrEqual;
 				default:
-					throw new ArgumentException(SR.GetString("ComparisonResultsMapError", comparison.ToString()));
+					throw new ArgumentException(SR.GetString(SR.ComparisonResultsMapError, comparison.ToString()));
 			}
 		}
 		protected ResultsStringComparison GetResultsStringComparisonFromSingleSidedComparison(SingleSidedComparisonType comparison)
@@ -540,7 +540,7 @@ namespace Agilent.TMFramework.ComponentModel.LimitCheckers
 				case SingleSidedComparisonType.LessThan: return ResultsStringComparison.LessThan;
 				case SingleSidedComparisonType.LessThanOrEqual: return ResultsStringComparison.LessThanOrEqual;
 				default:
-					throw new ArgumentException(SR.GetString("ComparisonResultsMapError", comparison.ToString()));
+					throw new ArgumentException(SR.GetString(SR.ComparisonResultsMapError, comparison.ToString()));
 			}
 		}
 
@@ -666,19 +666,19 @@ namespace Agilent.TMFramework.ComponentModel.LimitCheckers
 				{
 					if (!(measuredValue is Array))
 					{
-						throw new ArgumentException(SR.GetString("ExpectedArrayType", m_compareType.FullName), "Result");
+						throw new ArgumentException(SR.GetString(SR.ExpectedArrayType, m_compareType.FullName), "Result");
 					}
 					// the first element, at index zero in every dimension
 					if (ConvertObject(m_compareType, ((Array)measuredValue).GetValue(new long[((Array)measuredValue).Rank])) == null)
 					{
-						throw new ArgumentException(SR.GetString("ExpectedArrayType", m_compareType.FullName), "Result");
+						throw new ArgumentException(SR.GetString(SR.ExpectedArrayType, m_compareType.FullName), "Result");
 					}
 				}
 				else
 				{
 					if (ConvertObject(m_compareType, measuredValue) == null)
 					{
-						throw new InvalidOperationException(SR.GetString("ExpectedArrayType", m_compareType.FullName));
+						throw new InvalidOperationException(SR.GetString(SR.ExpectedArrayType, m_compareType.FullName));
 					}
 				}
 				// The field is assigned directly, bypassing the MeasuredValue setter. m_isArray
