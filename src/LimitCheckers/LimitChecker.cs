@@ -356,7 +356,6 @@ namespace Agilent.TMFramework.ComponentModel.LimitCheckers
 			}
 			else if (measuredValue is Double || measuredValue is Single)
 			{
-				Double value = (Double)Convert.ChangeType(measuredValue, typeof(Double));
 				FloatDecorations decorations = Decorations as FloatDecorations;
 				SiPrefix prefix = SiPrefix.Unit;
 				int significantDigits = 0;
@@ -365,14 +364,12 @@ namespace Agilent.TMFramework.ComponentModel.LimitCheckers
 					prefix = decorations.Prefix;
 					significantDigits = decorations.SignificantDigits;
 				}
-				Results.OpenMeasurementRecord(name, value, prefix, units, significantDigits);
+				Results.OpenMeasurementRecord(name, (Double)Convert.ChangeType(measuredValue, typeof(Double)), prefix, units, significantDigits);
 				if (comparison != TwoSidedComparisonType.PublishOnly)
 				{
-					Double lower = (Double)Convert.ChangeType(min, typeof(Double));
-					Double upper = (Double)Convert.ChangeType(max, typeof(Double));
 					Results.AddLimitsCheck(
-						lower,
-						upper,
+						(Double)Convert.ChangeType(min, typeof(Double)),
+						(Double)Convert.ChangeType(max, typeof(Double)),
 						GetResultsComparisonFromTwoSidedComparison(comparison),
 						GetResultsJudgment(outcome));
 				}
@@ -397,7 +394,7 @@ namespace Agilent.TMFramework.ComponentModel.LimitCheckers
 			else
 			{
 				Results.OpenRecord(Results.Names.Measurement);
-				Results.AddValue(Results.Names.Name, (object)name);
+				Results.AddValue(Results.Names.Name, name);
 				Results.AddValue(Results.Names.Value, measuredValue);
 				if (comparison != TwoSidedComparisonType.PublishOnly)
 				{
@@ -505,7 +502,7 @@ namespace Agilent.TMFramework.ComponentModel.LimitCheckers
 			else
 			{
 				Results.OpenRecord(Results.Names.Measurement);
-				Results.AddValue(Results.Names.Name, (object)name);
+				Results.AddValue(Results.Names.Name, name);
 				Results.AddValue(Results.Names.Value, measuredValue, units);
 				if (comparison != SingleSidedComparisonType.PublishOnly)
 				{

@@ -137,10 +137,9 @@ namespace Agilent.TMFramework.ComponentModel.LimitCheckers
 			{
 				// no need to verify CompareType            
 
-				Outcome tempOutcome = DoSingleValueComparison(m_comparisonType, m_measuredValue, m_limit);
 				// Scalar mode compares the single measured value with the single limit; Validation
 				// has already confirmed both convert to CompareType.
-				SetOutcome(tempOutcome);        
+				SetOutcome(DoSingleValueComparison(m_comparisonType, m_measuredValue, m_limit));        
 			}      
 		}
 

@@ -149,9 +149,8 @@ namespace Agilent.TMFramework.ComponentModel.LimitCheckers
 			{
 				// no need to verify CompareType            
 
-				Outcome tempOutcome = DoMinMaxComparison(m_comparisonType, m_measuredValue, 
-					m_lowerLimit, m_upperLimit);
-				SetOutcome(tempOutcome);        
+				SetOutcome(DoMinMaxComparison(m_comparisonType, m_measuredValue, 
+					m_lowerLimit, m_upperLimit));        
 			}      
 		}
 
@@ -357,16 +356,8 @@ namespace Agilent.TMFramework.ComponentModel.LimitCheckers
 			}
 		}
 
-		/// <summary>
-		/// The rank and length read here are not used by the evaluation below.
-		/// </summary>
 		private void EvaluateMultipleComparisons()
 		{
-			// Limits are required to match the length of arrays since CheckArrays already verified the 
-			// lengths, going to use MeasuredResults.Length
-			int rank = ((Array)m_measuredValue).Rank;
-			int length = ((Array)m_measuredValue).Length;
-
 			Outcome tempOutcome = default(Outcome);
 			// The fold starts from the default Outcome; Unknown is sticky, otherwise a Fail is
 			// kept, and an empty measured array leaves the default.
