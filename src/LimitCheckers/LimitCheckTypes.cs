@@ -112,7 +112,7 @@ namespace Agilent.TMFramework.ComponentModel.LimitCheckers
 		NotEqual,
 
 		///<summary>
-		/// The result will not be checked, but merely published to the results results.
+		/// The result will not be checked, but merely published to the results log.
 		/// </summary>
 		PublishOnly,
 	}
@@ -159,7 +159,7 @@ namespace Agilent.TMFramework.ComponentModel.LimitCheckers
 		OutsideMinExclusiveMaxInclusive,
 
 		///<summary>
-		/// The result will not be checked, but merely published to the results results.
+		/// The result will not be checked, but merely published to the results log.
 		/// </summary>
 		PublishOnly,
 	}
